@@ -299,6 +299,12 @@ namespace BRINOFEN
             this.nsBump.Minimum = displacementIsSelected ? -10000.0 : -100.0;
         }
 
+        private void sectionButton_Click(object sender, RoutedEventArgs e)
+        {
+            // Each header button's Tag names the section state that it shows.
+            VisualStateManager.GoToState(this, (string)((FrameworkElement)sender).Tag, true);
+        }
+
         private void characterUI_MetalPresetSelected(object sender, ColorChangedEventArgs e)
         {
             this.colorPicker.Color = e.SelectedColor;

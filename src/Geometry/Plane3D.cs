@@ -55,6 +55,7 @@ namespace BRINOFEN.Geometry
       if (angleType == AngleType.Radians)
       {
         angle *= 57.29577951308232;
+        angleType = AngleType.Degrees;
       }
 
       // All three axes turn about the same axis. The origin is not moved.
@@ -70,6 +71,7 @@ namespace BRINOFEN.Geometry
       if (angleType == AngleType.Radians)
       {
         angle *= 57.29577951308232;
+        angleType = AngleType.Degrees;
       }
 
       this.xAxis.Rotate(axisType, angle, angleType);

@@ -17,4 +17,6 @@ namespace BRINOFEN.UI
         public FileName OldFileName { get; private set; }
         public FileName NewFileName { get; private set; }
     }
+
+    public delegate void FileNameChangedEventHandler(object sender, FileNameChangedEventArgs e);
 }
