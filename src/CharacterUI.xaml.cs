@@ -17,7 +17,6 @@ namespace BRINOFEN
     {
         private string actionPath;
         private string actionDescription;
-        private bool directActionsEnabled;
 
         public CharacterUI()
         {
@@ -52,10 +51,9 @@ namespace BRINOFEN
 
         public bool DirectActionsEnabled
         {
-            get { return directActionsEnabled; }
+            get { return tbComplexIor.IsActiveActionSource; }
             set
             {
-                directActionsEnabled = value;
                 tbComplexIor.IsActiveActionSource = value;
                 tbHdri.IsActiveActionSource = value;
                 tbIes.IsActiveActionSource = value;
@@ -93,7 +91,7 @@ namespace BRINOFEN
         {
             ComboBoxItem item = cbMetal.SelectedItem as ComboBoxItem;
 
-            if (directActionsEnabled && item != null && MetalPresetSelected != null)
+            if (DirectActionsEnabled && item != null && MetalPresetSelected != null)
                 MetalPresetSelected(this, new ColorChangedEventArgs(Util.Get<Color>((string)item.Tag)));
         }
     }

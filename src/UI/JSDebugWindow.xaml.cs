@@ -11,7 +11,6 @@ namespace BRINOFEN.UI
         public void AddEntry(string name, string text)
         {
             lbEntries.Items.Add(name + " " + text);
-            lbEntries.ScrollIntoView(lbEntries.Items[lbEntries.Items.Count - 1]);
         }
     }
 }
