@@ -25,7 +25,7 @@ namespace BRINOFEN.UI
             InitializeComponent();
         }
 
-        /// <summary>The path box's action path is this one with ".file" added.</summary>
+        /// <summary>The path box's action path is this one with ".file" added, its check box's with ".enabled".</summary>
         public string ActionPath
         {
             get { return actionPath; }
@@ -33,6 +33,7 @@ namespace BRINOFEN.UI
             {
                 actionPath = value;
                 tbPath.ActionPath = value + ".file";
+                tbPath.checkBox.ActionPath = value + ".enabled";
             }
         }
 
@@ -43,6 +44,7 @@ namespace BRINOFEN.UI
             {
                 actionDescription = value;
                 tbPath.ActionDescription = value + " File";
+                tbPath.checkBox.ActionDescription = value + " Enabled";
             }
         }
 
@@ -67,7 +69,7 @@ namespace BRINOFEN.UI
         public bool DirectActionsEnabled
         {
             get { return tbPath.IsActiveActionSource; }
-            set { tbPath.IsActiveActionSource = value; }
+            set { tbPath.IsActiveActionSource = tbPath.checkBox.IsActiveActionSource = value; }
         }
 
         public void ReadState(TextureState state)
