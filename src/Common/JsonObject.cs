@@ -156,7 +156,8 @@ namespace BRINOFEN.Common
       {
         object test = this;
         // Each dot-separated segment is looked up by key in objects, or passed as text to
-        // JsonArray.GetValue in arrays. A missing key makes the value null, which ends in false.
+        // JsonArray.GetValue in arrays. A missing key, or a segment below a plain value, makes
+        // the value null, which ends in false.
         foreach (string p in path.Split('.'))
         {
           if (test is JsonObject)
@@ -168,6 +169,10 @@ namespace BRINOFEN.Common
           {
             test = test as JsonArray;
             test = JsonArray.GetValue(test as JsonArray, p);
+          }
+          else
+          {
+            test = null;
           }
         }
         if (test != null)
@@ -206,7 +211,7 @@ namespace BRINOFEN.Common
         object test = this;
         foreach (string p in path.Split('.'))
         {
-          if (test is JsonObject && (test as JsonObject)[p] is JsonObject)
+          if (test is JsonObject)
           {
             test = test as JsonObject;
             test = (test as JsonObject)[p];
