@@ -111,7 +111,7 @@ namespace BRINOFEN.ObjectModel.State
 		protected override int GetHashCodeInternal()
 		{
 			return name.GetHashCode() ^ file.GetHashCode() ^ scale.GetHashCode() ^ 
-					offset.GetHashCode() ^ intensity.GetHashCode() ^ mode.GetHashCode() ^ 
+					offset.GetHashCode() ^ intensity.GetHashCode() ^ Mode.GetHashCode() ^ 
 					screen_map.GetHashCode();			 
 		}
     }
