@@ -148,7 +148,7 @@ public partial class ImageBasedChannel : UserControl, IActionSource, IActionTarg
                     string actionPath = instance.ActionPath + ".scale";
                     string actionDescription = instance.ActionDescription + " Scale";
 
-                    if(!string.IsNullOrEmpty(actionPath) && !string.IsNullOrEmpty(actionDescription)) {
+                    if(instance.DirectActionsEnabled && !string.IsNullOrEmpty(actionPath) && !string.IsNullOrEmpty(actionDescription)) {
                         
                         // The sliders are written first, under inputLock, so nsScale_ValueChanged
                         // returns early instead of setting Scale again.
@@ -205,7 +205,7 @@ public partial class ImageBasedChannel : UserControl, IActionSource, IActionTarg
                     string actionPath = instance.ActionPath + ".offset";
                     string actionDescription = instance.ActionDescription + " Offset";
 
-                    if(!string.IsNullOrEmpty(actionPath) && !string.IsNullOrEmpty(actionDescription)) {
+                    if(instance.DirectActionsEnabled && !string.IsNullOrEmpty(actionPath) && !string.IsNullOrEmpty(actionDescription)) {
                         instance.SetOffset(newOffsetAsPoint);
 
                         string valString = newOffsetAsPoint.X.ToString("N3", CultureInfo.CurrentCulture) + "," + newOffsetAsPoint.Y.ToString("N3", CultureInfo.CurrentCulture);
@@ -260,6 +260,10 @@ public partial class ImageBasedChannel : UserControl, IActionSource, IActionTarg
                 nsScaleV.Value = state.scale.Y;
                 nsOffsetU.Value = state.offset.X;
                 nsOffsetV.Value = state.offset.Y;
+                // Scale and Offset follow the sliders, so a later slider move records the loaded
+                // values as its old values.
+                Scale = state.scale.ToJsonString(false);
+                Offset = state.offset.ToJsonString(false);
                 nsIntensity.Value = state.intensity;
                 chbScreenMapping.IsChecked = state.screen_map;
                 tbPath.FileName = state.file;
@@ -292,7 +296,7 @@ public partial class ImageBasedChannel : UserControl, IActionSource, IActionTarg
             _directActionsEnabled = value;
 
             // Scale and offset sliders are not toggled here; their edits reach the scene through
-            // the Scale and Offset properties.
+            // the Scale and Offset properties, which record no action while this is off.
             nsIntensity.IsActiveActionSource = value;
             chbScreenMapping.IsActiveActionSource = value;
             tbPath.IsActiveActionSource = value;
