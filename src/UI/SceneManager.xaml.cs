@@ -486,10 +486,9 @@ namespace BRINOFEN.UI
 
                 if (response.name == "ui.load")
                 {
-                    // A repeated load first empties every panel and the four undo histories, so no
-                    // history refers to the previous scene.
-                    if (loaded)
-                        ClearUI();
+                    // Every load first empties every panel and the four undo histories, so no
+                    // history refers to the previous scene. OnLoad has reset loaded by now.
+                    ClearUI();
 
                     string build_type = "full";
 
