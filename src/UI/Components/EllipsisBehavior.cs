@@ -63,11 +63,11 @@ namespace BRINOFEN.UI.Components
 						// "Hello", "Hell...", "Hel...", "He...", "H...". The result never gets
 						// shorter than the first character plus "...".
 						testBlock.Text = text.Substring(0, text.Length - i) + (b ? "..." : "");
-						testBlock.UpdateLayout();
+						testBlock.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
 						
 						i++;
 						b = (i > 0);
-					} while (i < text.Length && testBlock.ActualWidth > _textBlock.Width);
+					} while (i < text.Length && testBlock.DesiredSize.Width > _textBlock.Width);
 
 					return testBlock.Text;
 				}
