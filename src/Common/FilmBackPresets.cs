@@ -80,7 +80,7 @@ namespace BRINOFEN.Common
 				get
 				{
 					// For a Size that prints as "22.2,14.8", this gives "22.2 x 14.8 mm".
-					return Size.ToString().Replace(",", " x ") + " mm";
+					return Size.ToString(System.Globalization.CultureInfo.InvariantCulture).Replace(",", " x ") + " mm";
 				}
 			}
 			
