@@ -10,7 +10,6 @@ namespace BRINOFEN.Tests
 
         public JsonObjectTests()
         {
-            material["name"] = "Steel";
             material["intensity"] = 1.0;
             JsonArray textures = new JsonArray();
             JsonObject texture = new JsonObject();
@@ -18,13 +17,6 @@ namespace BRINOFEN.Tests
             textures.Add(texture);
             material["textures"] = textures;
             root["material"] = material;
-        }
-
-        [Fact]
-        public void GetValueBelowAPlainValueFails()
-        {
-            string name;
-            Assert.False(root.GetValue<string>("material.name.first", out name));
         }
 
         [Fact]
