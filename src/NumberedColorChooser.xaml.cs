@@ -51,8 +51,8 @@ namespace BRINOFEN
 		  var brush = (SolidColorBrush)Application.Current.Resources["DropDownBackground"];
 		  var clr = brush.Color;
 		  var clr2 = brush.Color;
-		  clr.A = (byte)200;
-		  clr2.A = (byte)255;	
+		  clr.A = 200;
+		  clr2.A = 255;	
 		  foreach(var b in borders)
 		  {
 			b.Background = new SolidColorBrush(clr);

@@ -77,7 +77,7 @@ namespace BRINOFEN.Common
           else
           {
             // will work with most primitive types. Cannot do Converison of object as they don't derive from IConvertable
-            return (T)Util.Get<T>(testValue.ToString());
+            return Util.Get<T>(testValue.ToString());
           }
         }
       }
@@ -105,7 +105,7 @@ namespace BRINOFEN.Common
           else
           {
             // will work with most primitive types. Cannot do Converison of object as they don't derive from IConvertable
-            target = (T)Util.Get<T>(testValue.ToString());
+            target = Util.Get<T>(testValue.ToString());
             return true;
           }
         }
@@ -135,7 +135,7 @@ namespace BRINOFEN.Common
           else
           {
             // will work with most primitive types. Cannot do Converison of object as they don't derive from IConvertable
-            target = (T)Util.Get<T>(testValue.ToString(), defaultValue);
+            target = Util.Get<T>(testValue.ToString(), defaultValue);
             return true;
           }
         }

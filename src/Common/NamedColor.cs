@@ -42,7 +42,7 @@ namespace BRINOFEN.Common
                 if (!color.HasValue)
                     color = Color.FromArgb(255, R, G, B);
 
-                return (Color)color.Value;
+                return color.Value;
             }
         }
 

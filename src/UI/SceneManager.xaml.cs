@@ -800,7 +800,7 @@ namespace BRINOFEN.UI
                     if (instance.jsDebug.ParentLayoutRoot == null)
                     {
                         instance.jsDebug.ParentLayoutRoot =
-                            instance.jsDebugWindowRoot as Panel;
+                            instance.jsDebugWindowRoot;
                     }
 
                     if (instance.jsDebug.IsOpen != value)
@@ -849,7 +849,7 @@ namespace BRINOFEN.UI
                 if (instance.appColors.ParentLayoutRoot == null)
                 {
                     instance.appColors.ParentLayoutRoot =
-                        instance.appColorsWindowRoot as Panel;
+                        instance.appColorsWindowRoot;
                 }
 
                 instance.appColors.IsOpen = true;
