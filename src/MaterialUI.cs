@@ -83,7 +83,6 @@ namespace BRINOFEN
 
                 state.color = this.colorPicker.Color;
                 state.bumpTexture.strength = this.nsBump.Value;
-                state.bumpTexture.strength = this.nsBump.Value;
                 
                 // The mode field is passed by ref, so the selected tag is written straight into
                 // the state.

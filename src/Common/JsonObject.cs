@@ -162,12 +162,10 @@ namespace BRINOFEN.Common
         {
           if (test is JsonObject)
           {
-            test = test as JsonObject;
             test = (test as JsonObject)[p];
           }
           else if (test is JsonArray)
           {
-            test = test as JsonArray;
             test = JsonArray.GetValue(test as JsonArray, p);
           }
           else
@@ -213,12 +211,10 @@ namespace BRINOFEN.Common
         {
           if (test is JsonObject)
           {
-            test = test as JsonObject;
             test = (test as JsonObject)[p];
           }
           else if (test is JsonArray)
           {
-            test = test as JsonArray;
             test = JsonArray.GetValue(test as JsonArray, p);
           }
         }
@@ -287,12 +283,10 @@ namespace BRINOFEN.Common
           {
             if (test is JsonObject)
             {
-              test = test as JsonObject;
               test = (test as JsonObject)[p];
             }
             else if (test is JsonArray)
             {
-              test = test as JsonArray;
               test = JsonArray.GetValue(test as JsonArray, p);
             }
           }

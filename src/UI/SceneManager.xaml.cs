@@ -410,7 +410,6 @@ namespace BRINOFEN.UI
                         if (type == "action")
                         {
                             // ignore action messages
-                            string path = message.Get<string>("path", string.Empty);
                         }
                         else if (type == "request")
                         {

@@ -36,7 +36,7 @@ namespace BRINOFEN.ObjectModel.Actions
 			{
 				// The lock is held while Execute runs, so actions that Execute itself triggers are
 				// dropped rather than nested into history.
-				using(var locker = new Locker(_lock))
+				using(new Locker(_lock))
 				{
 					// Any new action makes the redo history invalid.
 					undoStack.Push(action);					
@@ -52,7 +52,7 @@ namespace BRINOFEN.ObjectModel.Actions
 			if(_lock.IsLocked)			
 				return;
 				
-			using(var locker = new Locker(_lock))
+			using(new Locker(_lock))
 			{ ActionQueue actionQueue = new ActionQueue();
 				// Actions are moved to the redo stack first, newest first. They are then undone
 				// together after the loop.
@@ -75,7 +75,7 @@ namespace BRINOFEN.ObjectModel.Actions
 			if(_lock.IsLocked)
 				return;
 			
-			using(var locker = new Locker(_lock))
+			using(new Locker(_lock))
 			{ ActionQueue actionQueue = new ActionQueue();
 				while(numberOfSteps-- > 0 && CanRedo)
 				{
