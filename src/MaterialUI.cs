@@ -16,7 +16,7 @@ namespace BRINOFEN
         private bool _directActionsEnabled;
         private bool loaded;
         private FileName colorFileName;
-        private FileName tempFileName;
+        private FileName appFileName;
         private FileName bumpFileName;
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace BRINOFEN
                     // Runs after the child ReadState calls. The file names from the state
                     // therefore overwrite whatever the FileNameChanged handlers stored meanwhile.
                     this.colorFileName = state.colorTexture.file;
-                    this.tempFileName = state.colorTexture.app;
+                    this.appFileName = state.colorTexture.app;
                     this.bumpFileName = state.bumpTexture.file;
 
                     this.UseSpecificColor = state.color_mode == "specific";
@@ -161,20 +161,20 @@ namespace BRINOFEN
                 JsonObject data = json.Get<JsonObject>("data");
                 // Only the host-side file name changes here. The material's own colour and bump
                 // file names are left alone.
-                this.tempFileName.ReadJsonObject(data.Get<JsonObject>("file"));
+                this.appFileName.ReadJsonObject(data.Get<JsonObject>("file"));
                 this.UpdateTextureState(false);
             }
             else if (name == "material.clear_texture")
             {
                 // Clearing replaces the host-side file name with an empty one. The refresh then
                 // shows that wherever the host texture is displayed.
-                this.tempFileName = new FileName();
+                this.appFileName = new FileName();
                 this.UpdateTextureState(false);
             }
             else if (name == "material.change_texture")
             {
                 JsonObject data = json.Get<JsonObject>("data");
-                this.tempFileName.ReadJsonObject(data.Get<JsonObject>("file"));
+                this.appFileName.ReadJsonObject(data.Get<JsonObject>("file"));
                 this.UpdateTextureState(false);
             }
         }
@@ -368,7 +368,7 @@ namespace BRINOFEN
             }
             else
             {
-                this.colorTextureControl.SetImage(this.tempFileName, forceInvalidate);
+                this.colorTextureControl.SetImage(this.appFileName, forceInvalidate);
                 this.colorTextureControl.PushPullTextureEnabled(false);
                 this.colorTextureControl.tbPath.IsCheckBoxChecked = true;
             }
@@ -388,7 +388,7 @@ namespace BRINOFEN
                 }
                 else
                 {
-                    this.bumpTextureControl.SetImage(this.tempFileName, forceInvalidate);
+                    this.bumpTextureControl.SetImage(this.appFileName, forceInvalidate);
                 }
 
                 this.bumpTextureControl.PushPullTextureEnabled(false);
