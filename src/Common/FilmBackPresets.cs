@@ -134,17 +134,17 @@ namespace BRINOFEN.Common
 			{
 				// Splitting on commas means a name can never contain a comma. Fields after the
 				// fifth are ignored.
-				var elments = entry.Split(',');
+				var elements = entry.Split(',');
 				
 				// Rows with fewer than five fields, or with any empty field, are skipped. So are
 				// rows where either size fails to parse.
-				if(elments.Length >= 5)
+				if(elements.Length >= 5)
 				{	
-					string make = elments[0];
-					string category = elments[1];
-					string name = elments[2];
-					string widthStr = elments[3];
-					string heightStr = elments[4];
+					string make = elements[0];
+					string category = elements[1];
+					string name = elements[2];
+					string widthStr = elements[3];
+					string heightStr = elements[4];
 					// The defaults are reset for every row, so no value carries over from the
 					// previous row.
 					w = 32;
@@ -157,9 +157,9 @@ namespace BRINOFEN.Common
 						// Get finds or creates the node, so rows with the same make and category
 						// share one node. Camera nodes are added once per row and are not
 						// de-duplicated.
-						Node n1 = makes.Get(make);
-						Node n2 = n1.Get(category);
-						n2.Nodes.Add(new CameraNode(make, name, new Size(w, h)));						
+						Node makeNode = makes.Get(make);
+						Node categoryNode = makeNode.Get(category);
+						categoryNode.Nodes.Add(new CameraNode(make, name, new Size(w, h)));						
 					}
 				}
 			}
