@@ -462,7 +462,7 @@ namespace BRINOFEN
 
         private void ExpandedStateGroup_CurrentStateChanged(object sender, VisualStateChangedEventArgs e)
         {
-            // Saved so that MaterialPreviewImage_Loaded restores the same section next time.
+            // Saved so that MaterialUI_Loaded restores the same section next time.
             Settings.Set("MaterialUIState", e.NewState.Name);
         }
 
