@@ -49,14 +49,14 @@ namespace BRINOFEN
 		  // This reads the resource each time the drop-down opens, so later changes to it reach
 		  // the group borders. The background uses alpha 200 and the border is fully opaque.
 		  var brush = (SolidColorBrush)Application.Current.Resources["DropDownBackground"];
-		  var clr = brush.Color;
-		  var clr2 = brush.Color;
-		  clr.A = 200;
-		  clr2.A = 255;	
+		  var backgroundColor = brush.Color;
+		  var borderColor = brush.Color;
+		  backgroundColor.A = 200;
+		  borderColor.A = 255;	
 		  foreach(var b in borders)
 		  {
-			b.Background = new SolidColorBrush(clr);
-			b.BorderBrush = new SolidColorBrush(clr2);
+			b.Background = new SolidColorBrush(backgroundColor);
+			b.BorderBrush = new SolidColorBrush(borderColor);
 		  }
 		}
 
@@ -69,7 +69,7 @@ namespace BRINOFEN
 			{
 				loaded = true;
 				
-				int idx = 0;
+				int group = 0;
 				var wp = new WrapPanel() { HorizontalAlignment = HorizontalAlignment.Stretch };
 				
 				// Colours with keys below 1000 go into this first panel, which has no label.
@@ -79,11 +79,11 @@ namespace BRINOFEN
 					var c = nc.Value;
 					
 					// A group starts when the key's thousands floor is exactly 1000 above the
-					// current group. For example, with idx 0, key 1005 gives 1000 - 0 = 1000 and
+					// current group. For example, with group 0, key 1005 gives 1000 - 0 = 1000 and
 					// opens group 1000, and key 2003 then opens group 2000.
-					if ((nc.Key - (nc.Key % 1000) - idx) == 1000)
+					if ((nc.Key - (nc.Key % 1000) - group) == 1000)
 					{
-						idx = nc.Key - (nc.Key % 1000);
+						group = nc.Key - (nc.Key % 1000);
 
 						var label = new Border();
 						{
@@ -92,7 +92,7 @@ namespace BRINOFEN
 						label.Background = new SolidColorBrush(Color.FromArgb(1,0,0,0));
 							// The first group gets no top padding. Later groups get 4 to separate
 							// them from the group above.
-							if (idx == 1000)
+							if (group == 1000)
 							{
 								label.Padding = new Thickness(4, 0, 0, 2);
 							}
@@ -104,7 +104,7 @@ namespace BRINOFEN
 							{
 								tb.FontSize = 12;
 								tb.FontStyle = FontStyles.Italic;
-								tb.Text = idx.ToString();
+								tb.Text = group.ToString();
 								tb.Foreground = ((SolidColorBrush)Application.Current.Resources["LabelText"]);
 							}
 							label.Child = tb;
@@ -144,18 +144,18 @@ namespace BRINOFEN
 			}
 		}
 		
-		private EventHandler<ColorChangedEventArgs> cc;
+		private EventHandler<ColorChangedEventArgs> selectedColorChanged;
 		public event EventHandler<ColorChangedEventArgs> SelectedColorChanged
 		{
-			add { cc += value; }
-			remove { cc -= value; }
+			add { selectedColorChanged += value; }
+			remove { selectedColorChanged -= value; }
 		}
 		
 		private void rect_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 		{
 			// Clicks are ignored when no handler is attached or when the rectangle's Tag is not a
 			// NumberedColor.
-			if (cc != null)
+			if (selectedColorChanged != null)
 			{
 				Rectangle rect = sender as Rectangle;
 				if(rect != null)
@@ -163,7 +163,7 @@ namespace BRINOFEN
 					if(rect.Tag is NumberedColor)
 					{
 						NumberedColor c = (NumberedColor)rect.Tag;
-						cc(this, new ColorChangedEventArgs(c.Color));
+						selectedColorChanged(this, new ColorChangedEventArgs(c.Color));
 					}
 				}		
 			}
