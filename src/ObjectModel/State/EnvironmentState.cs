@@ -126,49 +126,49 @@ namespace BRINOFEN.ObjectModel.State
             // A state with all defaults writes no "environment" key at all.
             if (Empty == false)
             {
-                var el = new JsonObject();
+                var environment = new JsonObject();
 
                 // Each key is written only when it differs from its default. OnReadJsonObject
                 // restores the same default when the key is missing.
-                el.Set("name", name, name.IsNullOrEmpty() == false);
-                el.Set("env_type", env_type, !(env_type == "skydome"));
-                el.Set("sun_enabled", sun_enabled, sun_enabled == true);
-                el.Set("skydome_intensity", skydome_intensity, !(skydome_intensity == 10000.0));
-                el.Set("skydome_colorsource", skydome_colorsource, !(skydome_colorsource == "app"));
-                el.Set("skydome_zenith", skydome_zenith, !(skydome_zenith == Colors.White));
-                el.Set("skydome_horizon", skydome_horizon, !(skydome_horizon == Colors.White));
-                el.Set("skydome_gradient", skydome_gradient, !(skydome_gradient == 45.0));
-                el.Set("time", time, !(time == 9.5));
-                el.Set("day", day, !(day == 70));
-                el.Set("year", year, !(year == 2010));
-                el.Set("gmt", gmt, !(gmt == -5.0));
-                el.Set("latitude", latitude, !(latitude == 40.783));
-                el.Set("longitude", longitude, !(longitude == -73.967));
-                el.Set("rotation", rotation, !(rotation == 0.0));
-                el.Set("sun_power", sun_power, !(sun_power == 1.0));
-                el.Set("sun_temperature", sun_temperature, !(sun_temperature == 5777.0));
-                el.Set("sky_intensity", sky_intensity, !(sky_intensity == 1.0));
-                el.Set("planet_reflectance", planet_reflectance, !(planet_reflectance == 25.0));
-                el.Set("ozone", ozone, !(ozone == 0.4));
-                el.Set("water", water, !(water == 2.0));
-                el.Set("turbidity_coefficient", turbidity_coefficient, !(turbidity_coefficient==0.04));
-                el.Set("wavelength_exponent", wavelength_exponent, !(wavelength_exponent==1.2));
-                el.Set("reflectance", reflectance, !(reflectance==80.0));
-                el.Set("asymmetry", asymmetry, !(asymmetry==0.7));
-                el.Set("groundplane_mode", groundplane_mode, !(groundplane_mode == "off"));
-                el.Set("groundplane_color", groundplane_color, !(groundplane_color == Colors.Gray));
-                el.Set("groundplane_diameter", groundplane_diameter, !(groundplane_diameter == 1000.0));
-                el.Set("groundplane_elevation", groundplane_elevation, !(groundplane_elevation == 0.0));
-                el.Set("groundplane_mxm", groundplane_mxm.ToJsonObject(), !(groundplane_mxm.Empty == true));
-                el.Set("ibl_sky_type", ibl_sky_type, !(ibl_sky_type == "physicalsky"));
-                el.Set("use_interpolation", use_interpolation, !(use_interpolation == true));
-                el.Set("ibl_intensity", ibl_intensity, !(ibl_intensity == 1.0));
-                el.Set("background", background);
-                el.Set("illumination", illumination);
-                el.Set("reflection", reflection);
-                el.Set("refraction", refraction);
+                environment.Set("name", name, name.IsNullOrEmpty() == false);
+                environment.Set("env_type", env_type, !(env_type == "skydome"));
+                environment.Set("sun_enabled", sun_enabled, sun_enabled == true);
+                environment.Set("skydome_intensity", skydome_intensity, !(skydome_intensity == 10000.0));
+                environment.Set("skydome_colorsource", skydome_colorsource, !(skydome_colorsource == "app"));
+                environment.Set("skydome_zenith", skydome_zenith, !(skydome_zenith == Colors.White));
+                environment.Set("skydome_horizon", skydome_horizon, !(skydome_horizon == Colors.White));
+                environment.Set("skydome_gradient", skydome_gradient, !(skydome_gradient == 45.0));
+                environment.Set("time", time, !(time == 9.5));
+                environment.Set("day", day, !(day == 70));
+                environment.Set("year", year, !(year == 2010));
+                environment.Set("gmt", gmt, !(gmt == -5.0));
+                environment.Set("latitude", latitude, !(latitude == 40.783));
+                environment.Set("longitude", longitude, !(longitude == -73.967));
+                environment.Set("rotation", rotation, !(rotation == 0.0));
+                environment.Set("sun_power", sun_power, !(sun_power == 1.0));
+                environment.Set("sun_temperature", sun_temperature, !(sun_temperature == 5777.0));
+                environment.Set("sky_intensity", sky_intensity, !(sky_intensity == 1.0));
+                environment.Set("planet_reflectance", planet_reflectance, !(planet_reflectance == 25.0));
+                environment.Set("ozone", ozone, !(ozone == 0.4));
+                environment.Set("water", water, !(water == 2.0));
+                environment.Set("turbidity_coefficient", turbidity_coefficient, !(turbidity_coefficient==0.04));
+                environment.Set("wavelength_exponent", wavelength_exponent, !(wavelength_exponent==1.2));
+                environment.Set("reflectance", reflectance, !(reflectance==80.0));
+                environment.Set("asymmetry", asymmetry, !(asymmetry==0.7));
+                environment.Set("groundplane_mode", groundplane_mode, !(groundplane_mode == "off"));
+                environment.Set("groundplane_color", groundplane_color, !(groundplane_color == Colors.Gray));
+                environment.Set("groundplane_diameter", groundplane_diameter, !(groundplane_diameter == 1000.0));
+                environment.Set("groundplane_elevation", groundplane_elevation, !(groundplane_elevation == 0.0));
+                environment.Set("groundplane_mxm", groundplane_mxm.ToJsonObject(), !(groundplane_mxm.Empty == true));
+                environment.Set("ibl_sky_type", ibl_sky_type, !(ibl_sky_type == "physicalsky"));
+                environment.Set("use_interpolation", use_interpolation, !(use_interpolation == true));
+                environment.Set("ibl_intensity", ibl_intensity, !(ibl_intensity == 1.0));
+                environment.Set("background", background);
+                environment.Set("illumination", illumination);
+                environment.Set("reflection", reflection);
+                environment.Set("refraction", refraction);
 
-                json.Set("environment", el);
+                json.Set("environment", environment);
             }
         }
 
@@ -176,48 +176,48 @@ namespace BRINOFEN.ObjectModel.State
         {
             // When "environment" is missing or empty, the current field values are kept rather
             // than reset to defaults. The method always returns true.
-            var o = json.Get<JsonObject>("environment");
-            if(o.IsEmpty() == false)
+            var environment = json.Get<JsonObject>("environment");
+            if(environment.IsEmpty() == false)
             {
-                name = o.Get<string>("name",String.Empty);
-                env_type = o.Get<string>("env_type", "skydome");
-                sun_enabled = o.Get<Boolean>("sun_enabled", false);
-                skydome_intensity = o.Get<double>("skydome_intensity", 10000.0);
-                skydome_colorsource = o.Get<string>("skydome_colorsource", "app");
-                skydome_zenith = o.Get<Color>("skydome_zenith", Colors.White);
-                skydome_horizon = o.Get<Color>("skydome_horizon", Colors.White);
-                skydome_gradient = o.Get<double>("skydome_gradient", 45.0);
-                time = o.Get<double>("time", 9.5);
-                day = o.Get<int>("day", 70);
-                year = o.Get<int>("year", 2010);
-                gmt = o.Get<double>("gmt", -5.0);
-                latitude = o.Get<double>("latitude", 40.783);
-                longitude = o.Get<double>("longitude", -73.967);
-                rotation = o.Get<double>("rotation", 0.0);
-                sun_power = o.Get<double>("sun_power", 1.0);
-                sun_temperature = o.Get<double>("sun_temperature", 5777.0);
-                sky_intensity = o.Get<double>("sky_intensity", 1.0);
-                planet_reflectance = o.Get<double>("planet_reflectance", 25.0);
-                ozone = o.Get<double>("ozone", 0.4);
-                water = o.Get<double>("water", 2.0);
-                turbidity_coefficient = o.Get<double>("turbidity_coefficient", 0.04);
-                wavelength_exponent = o.Get<double>("wavelength_exponent", 1.2);
-                reflectance = o.Get<double>("reflectance", 80.0);
-                asymmetry = o.Get<double>("asymmetry", 0.7);
-                groundplane_mode = o.Get<string>("groundplane_mode", "off");
-                groundplane_color = o.Get<Color>("groundplane_color", Colors.Gray);
-                groundplane_diameter = o.Get<double>("groundplane_diameter", 1000.0);
-                groundplane_elevation = o.Get<double>("groundplane_elevation", 0.0);                
+                name = environment.Get<string>("name",String.Empty);
+                env_type = environment.Get<string>("env_type", "skydome");
+                sun_enabled = environment.Get<Boolean>("sun_enabled", false);
+                skydome_intensity = environment.Get<double>("skydome_intensity", 10000.0);
+                skydome_colorsource = environment.Get<string>("skydome_colorsource", "app");
+                skydome_zenith = environment.Get<Color>("skydome_zenith", Colors.White);
+                skydome_horizon = environment.Get<Color>("skydome_horizon", Colors.White);
+                skydome_gradient = environment.Get<double>("skydome_gradient", 45.0);
+                time = environment.Get<double>("time", 9.5);
+                day = environment.Get<int>("day", 70);
+                year = environment.Get<int>("year", 2010);
+                gmt = environment.Get<double>("gmt", -5.0);
+                latitude = environment.Get<double>("latitude", 40.783);
+                longitude = environment.Get<double>("longitude", -73.967);
+                rotation = environment.Get<double>("rotation", 0.0);
+                sun_power = environment.Get<double>("sun_power", 1.0);
+                sun_temperature = environment.Get<double>("sun_temperature", 5777.0);
+                sky_intensity = environment.Get<double>("sky_intensity", 1.0);
+                planet_reflectance = environment.Get<double>("planet_reflectance", 25.0);
+                ozone = environment.Get<double>("ozone", 0.4);
+                water = environment.Get<double>("water", 2.0);
+                turbidity_coefficient = environment.Get<double>("turbidity_coefficient", 0.04);
+                wavelength_exponent = environment.Get<double>("wavelength_exponent", 1.2);
+                reflectance = environment.Get<double>("reflectance", 80.0);
+                asymmetry = environment.Get<double>("asymmetry", 0.7);
+                groundplane_mode = environment.Get<string>("groundplane_mode", "off");
+                groundplane_color = environment.Get<Color>("groundplane_color", Colors.Gray);
+                groundplane_diameter = environment.Get<double>("groundplane_diameter", 1000.0);
+                groundplane_elevation = environment.Get<double>("groundplane_elevation", 0.0);                
                 // The ground-plane file and the four channels read their own sub-objects, so each
                 // applies its own defaults.
-                groundplane_mxm.ReadJsonObject(o.Get<JsonObject>("groundplane_mxm"));                
-                ibl_sky_type = o.Get<string>("ibl_sky_type", "physicalsky");
-                use_interpolation = o.Get<Boolean>("use_interpolation", true);
-                ibl_intensity = o.Get<double>("ibl_intensity", 1.0);
-                background.ReadJsonObject(o.Get<JsonObject>("background"));
-                illumination.ReadJsonObject(o.Get<JsonObject>("illumination"));
-                reflection.ReadJsonObject(o.Get<JsonObject>("reflection"));
-                refraction.ReadJsonObject(o.Get<JsonObject>("refraction"));
+                groundplane_mxm.ReadJsonObject(environment.Get<JsonObject>("groundplane_mxm"));                
+                ibl_sky_type = environment.Get<string>("ibl_sky_type", "physicalsky");
+                use_interpolation = environment.Get<Boolean>("use_interpolation", true);
+                ibl_intensity = environment.Get<double>("ibl_intensity", 1.0);
+                background.ReadJsonObject(environment.Get<JsonObject>("background"));
+                illumination.ReadJsonObject(environment.Get<JsonObject>("illumination"));
+                reflection.ReadJsonObject(environment.Get<JsonObject>("reflection"));
+                refraction.ReadJsonObject(environment.Get<JsonObject>("refraction"));
             }
 
             return true;
@@ -298,29 +298,29 @@ namespace BRINOFEN.ObjectModel.State
             name = info.Name;
             using (var reader = info.OpenText())
             {
-                string l = String.Empty;
+                string line = String.Empty;
 
                 List<string> parameters = new List<string>();
                 double val = 0.0;
                 int ival = 0;
                 while (!reader.EndOfStream)
                 {
-                    l = reader.ReadLine();
+                    line = reader.ReadLine();
 
-                    if (!String.IsNullOrEmpty(l))
+                    if (!String.IsNullOrEmpty(line))
                     {
                         // Lowercasing lets the "YES"/"NO" that WriteSkyFile writes match the
                         // "yes"/"no" checks below.
-                        l = l.ToLower();
-                        if (l.StartsWith("yes") || l.StartsWith("no"))
-                            parameters.Add(l);
+                        line = line.ToLower();
+                        if (line.StartsWith("yes") || line.StartsWith("no"))
+                            parameters.Add(line);
 
                         // A line is kept only once even if it parses as both a double and an int,
                         // because the second parse is skipped when the first succeeds. Header and
                         // "//" label lines are dropped because they neither parse as numbers nor
                         // start with yes/no.
-                        if (Xml.Parse(l, ref val) || Xml.Parse(l, ref ival))
-                            parameters.Add(l);
+                        if (Xml.Parse(line, ref val) || Xml.Parse(line, ref ival))
+                            parameters.Add(line);
                     }
                 }
 
