@@ -481,7 +481,7 @@ namespace BRINOFEN.UI
             if (response.IsValid())
             {
                 JsonObject data = response.ToJsonObject();
-                JsonObject t = response.data as JsonObject;
+                JsonObject loadData = response.data as JsonObject;
 
                 if (response.name == "ui.load")
                 {
@@ -493,29 +493,29 @@ namespace BRINOFEN.UI
 
                     // With no data object the build type stays "full", nothing is loaded into the
                     // panels, and initialized stays false. loaded still becomes true below.
-                    if (!t.IsNull())
+                    if (!loadData.IsNull())
                     {
-                        build_type = t.Get<string>("build_type", "full");
+                        build_type = loadData.Get<string>("build_type", "full");
 
                         // auto "update"
                         initialMaterials = new JsonObject();
-                        initialMaterials["data"] = t.Get<JsonArray>("materials");
+                        initialMaterials["data"] = loadData.Get<JsonArray>("materials");
                         pnlMaterial.ProcessResponse("materials.load", initialMaterials);
 
                         initialScenes = new JsonObject();
-                        initialScenes["data"] = t.Get<JsonArray>("preview_scenes");
+                        initialScenes["data"] = loadData.Get<JsonArray>("preview_scenes");
                         pnlMaterial.ProcessResponse("material.preview_scenes", initialScenes);
 
                         initialCamera = new JsonObject();
-                        initialCamera["data"] = t.Get<JsonObject>("camera");
+                        initialCamera["data"] = loadData.Get<JsonObject>("camera");
                         pnlCamera.ProcessResponse("camera.load", initialCamera);
 
                         initialEnvironment = new JsonObject();
-                        initialEnvironment["data"] = t.Get<JsonObject>("environment");
+                        initialEnvironment["data"] = loadData.Get<JsonObject>("environment");
                         pnlEnvironment.ProcessResponse("environment.load", initialEnvironment);
 
                         initialOutput = new JsonObject();
-                        initialOutput["data"] = t.Get<JsonObject>("output");
+                        initialOutput["data"] = loadData.Get<JsonObject>("output");
                         pnlOutput.ProcessResponse("output.load", initialOutput);
 
                         // Options are filled only on the first "ui.load" response that carries
@@ -523,7 +523,7 @@ namespace BRINOFEN.UI
                         // panels but leave the options panel as it is.
                         if (!initialized)
                         {
-                            initialOptions = t.Get<JsonObject>("options");
+                            initialOptions = loadData.Get<JsonObject>("options");
 
                             initialTrace = new JsonObject();
                             initialTrace["data"] = initialOptions.Get<bool>("trace", false);
@@ -566,7 +566,7 @@ namespace BRINOFEN.UI
                         // The single material is loaded after the material list and preview scenes
                         // have been handed to the material panel.
                         initialMaterial = new JsonObject();
-                        initialMaterial["data"] = t.Get<JsonObject>("material");
+                        initialMaterial["data"] = loadData.Get<JsonObject>("material");
                         pnlMaterial.ProcessResponse("material.load", initialMaterial);
 
                         // Set only when data was present, so an empty first response leaves the
