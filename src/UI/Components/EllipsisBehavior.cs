@@ -55,18 +55,18 @@ namespace BRINOFEN.UI.Components
 					// settings, so the visible text is untouched while sizes are tried.
 					var testBlock = new TextBlock() { Text = text, FontFamily = _textBlock.FontFamily, FontSize = _textBlock.FontSize, FontStretch = _textBlock.FontStretch, FontStyle = _textBlock.FontStyle, FontWeight = _textBlock.FontWeight };
 					int i = 0;
-					bool b = false;
+					bool appendEllipsis = false;
 					do
 					{
 						// The first pass measures the whole text without "...". Each later pass
 						// drops one more character and appends "...". For "Hello" the passes are
 						// "Hello", "Hell...", "Hel...", "He...", "H...". The result never gets
 						// shorter than the first character plus "...".
-						testBlock.Text = text.Substring(0, text.Length - i) + (b ? "..." : "");
+						testBlock.Text = text.Substring(0, text.Length - i) + (appendEllipsis ? "..." : "");
 						testBlock.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
 						
 						i++;
-						b = (i > 0);
+						appendEllipsis = (i > 0);
 					} while (i < text.Length && testBlock.DesiredSize.Width > _textBlock.Width);
 
 					return testBlock.Text;
